@@ -594,6 +594,7 @@ public class UIManager : MonoBehaviour
         if (timeRemaining == 0)
         {
             showGameOverPanel();
+            return;
         }
         timeRemaining--;
     }
