@@ -67,7 +67,7 @@ public class EnemyFlap : MonoBehaviour {
 						transform.Translate (new Vector3 (randomX, randomY, 0) * moveSpeed * Time.deltaTime);
 
 						// Only y bounces off the bounds; x wraps around the screen edges below.
-						if (transform.position.y >= maxY || transform.position.y <= minY) {
+						if ((transform.position.y >= maxY && randomY > 0) || (transform.position.y <= minY && randomY < 0)) {
 								randomY = -randomY;
 						}
 						
@@ -77,7 +77,7 @@ public class EnemyFlap : MonoBehaviour {
 						}
 
 						isSide = Physics2D.Linecast (transform.position, sidecheck.position, 1 << LayerMask.NameToLayer ("Platform"));
-						if (isSide && !facingRight) {
+						if (isSide) {
 
 								FlipEnamy ();
 						} 

@@ -21,6 +21,7 @@ public class MoveLeftAndRightPhysics : MonoBehaviour
     private int balloon;
     private bool facingRight = true;
     private bool Moving =true;
+    private bool gameOver;
     void Start()
     {
 
@@ -54,11 +55,13 @@ public class MoveLeftAndRightPhysics : MonoBehaviour
             {
                 GetComponent<Rigidbody2D>().AddForce(Vector2.right * -force * 1.5f);
                 anim.SetInteger("GoLeft",1);
+                anim.SetInteger("GoRight", 0);
             }
             else if (joyStick.GetRight() || Input.GetAxis("Horizontal") > 0)
             {
                 GetComponent<Rigidbody2D>().AddForce(Vector2.right * force * 1.5f);
                 anim.SetInteger("GoRight", 1);
+                anim.SetInteger("GoLeft", 0);
 
             }
             else
@@ -163,6 +166,12 @@ void OnTriggerEnter2D(Collider2D col)
     }
     public void CallGameOver()
     {
+        // The hero and its balloons can all meet the fireball in one frame; only the first call counts.
+        if (gameOver)
+        {
+            return;
+        }
+        gameOver = true;
         // Destroy is deferred, so the particle still spawns at the hero's position.
         Destroy(gameObject);
         DeathParticle();

@@ -56,7 +56,7 @@ public class TwoColorEnemy : MonoBehaviour {
 				}
 		transform.Translate (new Vector3 (randomX, randomY, 0) * moveSpeed * Time.deltaTime);
 				
-		if (transform.position.y >= maxY || transform.position.y <= minY) {
+		if ((transform.position.y >= maxY && randomY > 0) || (transform.position.y <= minY && randomY < 0)) {
 						randomY = -randomY;
 				}
 				
@@ -66,7 +66,7 @@ public class TwoColorEnemy : MonoBehaviour {
 				}
 				
 		isSide = Physics2D.Linecast (transform.position, sidecheck.position, 1 << LayerMask.NameToLayer ("Platform"));
-		if (isSide && !facingRight) {
+		if (isSide) {
 						
 						FlipEnamy ();
 				} 

@@ -682,7 +682,7 @@ public class UIManager : MonoBehaviour
     {
         hideCurrentPanel();
 
-        currentPanel = mainPanel;
+        currentPanel = levelSelectionPanel;
 
         showCurrentPanel(currentPanel);
        
@@ -759,11 +759,12 @@ public class UIManager : MonoBehaviour
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.quanevo.ninjaballoonfight");
     }
     /// <summary>
-    /// Shows a notice in the star label for two seconds after an ad fails to load.
+    /// Shows a notice in the not-enough message for two seconds after an ad fails to load.
     /// </summary>
     public void FailToLoad()
    {
-       starCollectLevel.text = "Not Available";
+       notEnoughMsg.text = "Not Available";
+       notEnoughMsg.gameObject.SetActive(true);
        Invoke("HideMessage", 2);
        
    }

@@ -283,7 +283,7 @@ public class GameTests {
 		Touch("Fireball", "Hero");
 		Wait(3.1f);
 		Send("UIManager", "GoToLevelSelectionPanel");
-		Assert.True(Shown("MainPanel"));
+		Assert.True(Shown("LevelSelection"));
 		Assert.False(Shown("GameOver"));
 	}
 
@@ -450,7 +450,7 @@ public class GameTests {
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=", Output(() => Send("UIManager", "RateUs")));
 
 		Send("UIManager", "FailToLoad");
-		Assert.Equal("Not Available", Find("UIManager").GetComponent<UIManager>().starCollectLevel.text);
+		Assert.Equal("Not Available", Text("NotEnough"));
 		Wait(1.9f);
 		Assert.True(Shown("NotEnough"));
 		Wait(0.2f);
