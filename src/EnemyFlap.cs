@@ -44,11 +44,11 @@ public class EnemyFlap : MonoBehaviour {
 	void Start () {
 		// If the top-right corner maps to world (7.1, 5.2), the bounds become x from -6.1 to 6.1
 		// and y from -4.2 to 4.2. This assumes the camera is centred on the origin.
-		Vector3 temp = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, 0));
-		maxX = temp.x - 1f;
-		minX = -temp.x + 1f;
-		maxY = temp.y - 1f;
-		minY = -temp.y + 1f;
+		Vector3 topRight = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, 0));
+		maxX = topRight.x - 1f;
+		minX = -topRight.x + 1f;
+		maxY = topRight.y - 1f;
+		minY = -topRight.y + 1f;
 
 	}
 	

@@ -15,7 +15,7 @@ public class MoveLeftAndRightPhysics : MonoBehaviour
     public GameObject deathParticle;
 
     private bool flap;
-    private Transform Parent,Child;
+    private Transform balloonParent,firstBalloon;
     private Animator anim;
     private Transform groundCheck;
     private int balloon;
@@ -29,10 +29,10 @@ public class MoveLeftAndRightPhysics : MonoBehaviour
         // Start fails.
         groundCheck = transform.Find("groundCheck");
 
-        Parent = transform.GetChild(0);
-        Child = Parent.transform.GetChild(0);
+        balloonParent = transform.GetChild(0);
+        firstBalloon = balloonParent.transform.GetChild(0);
         // Starting balloon count; each pop lowers it, and reaching 0 ends the game.
-        balloon = Parent.childCount;
+        balloon = balloonParent.childCount;
 
         anim = GetComponent<Animator>();
         GameObject joyStickgameObj = GameObject.FindGameObjectWithTag("joystick");
@@ -134,7 +134,7 @@ void OnTriggerEnter2D(Collider2D col)
 
     bool hasChild()
     {
-        if (Child.childCount > 0)
+        if (firstBalloon.childCount > 0)
         {
             return true;
         }

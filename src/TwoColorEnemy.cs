@@ -38,11 +38,11 @@ public class TwoColorEnemy : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// A corner at world (7.1, 5.2) gives bounds of ±6.1 on x and ±4.2 on y.
-		Vector3 temp = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, 0));
-		maxX = temp.x - 1f;
-		minX = -temp.x + 1f;
-		maxY = temp.y - 1f;
-		minY = -temp.y + 1f;
+		Vector3 topRight = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, 0));
+		maxX = topRight.x - 1f;
+		minX = -topRight.x + 1f;
+		maxY = topRight.y - 1f;
+		minY = -topRight.y + 1f;
 		
 	}
 	

@@ -137,11 +137,11 @@ public class UIManager : MonoBehaviour
         ALevelsUnlock();
         //unlock B level========*============*
    
-        string var = PlayerPrefs.GetString("LevelB");
-        print("level B check " + var);
+        string levelB = PlayerPrefs.GetString("LevelB");
+        print("level B check " + levelB);
         // Group B only opens once CheckTotalStarsToUnlockB has stored "unlocked"; otherwise its
         // closed cover stays visible.
-        if (var =="unlocked")
+        if (levelB =="unlocked")
         {
             ClosedLevelB.SetActive(false);
             LevelB.SetActive(true);
@@ -154,9 +154,9 @@ public class UIManager : MonoBehaviour
         
         //unlock C Level ================= *==============*
         
-        string level = PlayerPrefs.GetString("LevelC");
-        print("level C check " + level);
-        if (level == "unlocked")
+        string levelC = PlayerPrefs.GetString("LevelC");
+        print("level C check " + levelC);
+        if (levelC == "unlocked")
         {
             ClosedLevelC.SetActive(false); 
             LevelC.SetActive(true);
@@ -194,9 +194,9 @@ public class UIManager : MonoBehaviour
     /// </summary>
     public void addRewardStart(int reward)
     {
-        int var = PlayerPrefs.GetInt("Reward", 0);
-        print("get total " + var);
-        int re = var + reward;
+        int storedReward = PlayerPrefs.GetInt("Reward", 0);
+        print("get total " + storedReward);
+        int re = storedReward + reward;
         PlayerPrefs.SetInt("Reward", re);
         showTotalStars();
     }
@@ -251,9 +251,9 @@ public class UIManager : MonoBehaviour
 
             int starCount = PlayerPrefs.GetInt("Level"+i, 0);
             Transform GameLevel = LevelA.transform.GetChild(i - 1);
-            Transform copy = GameLevel.GetChild(2);
-            copy.gameObject.SetActive(true);
-            Transform textStar = copy.GetChild(1);
+            Transform starHolder = GameLevel.GetChild(2);
+            starHolder.gameObject.SetActive(true);
+            Transform textStar = starHolder.GetChild(1);
             tk2dTextMesh starLevel = textStar.GetComponent<tk2dTextMesh>();
             starLevel.text = starCount.ToString();
             totalStar += starCount;
@@ -318,9 +318,9 @@ public class UIManager : MonoBehaviour
             
             totalStar = totalStar+starCount;
             Transform GameLevel = LevelB.transform.GetChild(i - 11);
-            Transform copy = GameLevel.GetChild(2);
-            copy.gameObject.SetActive(true);
-            Transform textStar = copy.GetChild(1);
+            Transform starHolder = GameLevel.GetChild(2);
+            starHolder.gameObject.SetActive(true);
+            Transform textStar = starHolder.GetChild(1);
             tk2dTextMesh starLevel = textStar.GetComponent<tk2dTextMesh>();
             starLevel.text = starCount.ToString();
         }
@@ -393,9 +393,9 @@ public class UIManager : MonoBehaviour
             int starCount = PlayerPrefs.GetInt("Level" + i, 0);
           
             Transform GameLevel = LevelC.transform.GetChild(i -21);
-            Transform copy = GameLevel.GetChild(2);
-            copy.gameObject.SetActive(true);
-            Transform textStar = copy.GetChild(1);
+            Transform starHolder = GameLevel.GetChild(2);
+            starHolder.gameObject.SetActive(true);
+            Transform textStar = starHolder.GetChild(1);
             tk2dTextMesh starLevel = textStar.GetComponent<tk2dTextMesh>();
             starLevel.text = starCount.ToString();
             totalStar = totalStar + starCount;
@@ -743,7 +743,7 @@ public class UIManager : MonoBehaviour
         DestroyCurrentLevel();
     }
 
-    #region SomeOkOk
+    #region Misc
     public void DestroyCurrentLevel() {
         if(currentLevel) {
             Destroy(currentLevel);
