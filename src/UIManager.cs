@@ -84,7 +84,7 @@ public class UIManager : MonoBehaviour
     
     
           // Keeps the screen on during play, since touch input may pause for long stretches.
-          Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+          Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     void OnEnable()
@@ -196,8 +196,7 @@ public class UIManager : MonoBehaviour
     {
         int storedReward = PlayerPrefs.GetInt("Reward", 0);
         print("get total " + storedReward);
-        int re = storedReward + reward;
-        PlayerPrefs.SetInt("Reward", re);
+        PlayerPrefs.SetInt("Reward", storedReward + reward);
         showTotalStars();
     }
     public void ALevelsUnlock()
@@ -462,9 +461,7 @@ public class UIManager : MonoBehaviour
         SoundManager.instance.GamePlaySound();
 
         // levels is 0-based, so level number n uses entry n - 1.
-        GameObject levelObj = (GameObject)Instantiate(levels[levelIndex - 1]);
-
-        currentLevel = levelObj;
+        currentLevel = (GameObject)Instantiate(levels[levelIndex - 1]);
         currentLevel.transform.parent = gamePlayPanel.transform;
         currentLevel.transform.localPosition = new Vector3(0, 0, 0);
 
@@ -508,7 +505,6 @@ public class UIManager : MonoBehaviour
         //update star count
         LevelManager.instance.starCollected();
 
-        int currentStarBal = PlayerPrefs.GetInt("Level" + currLvlNo, 0);
          starCollectLevel.text = "X " + LevelManager.instance.collectedStar.ToString();
 
          
@@ -586,8 +582,7 @@ public class UIManager : MonoBehaviour
         int minutes = Mathf.FloorToInt(timeRemaining / 60);
         int seconds = Mathf.FloorToInt(timeRemaining - (minutes * 60));
         //used to display time in the format 00:00 as in Digital clock
-        string temptTime = string.Format("{0:0}:{1:00}", minutes, seconds);
-        timerText.text = temptTime;
+        timerText.text = string.Format("{0:0}:{1:00}", minutes, seconds);
    
 
         // Checked before the decrement, so 0:00 is shown on the tick that ends the game.
