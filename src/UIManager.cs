@@ -269,11 +269,11 @@ public class UIManager : MonoBehaviour
          print("index" + index);
         // j runs over levels 10-19 as 0-based numbers; with index 11 only the first B button (j
         // 10) is open.
-        for (int j = 10; j < 20; j++)
+        for (int j = maxLevelsA; j < maxLevelsB; j++)
         {
             
             bool isLocked = j >= index;
-            var marker = j - 10;
+            var marker = j - maxLevelsA;
             LevelB.transform.GetChild(marker).gameObject.GetComponent<UICoreButton>().ToggleLock(isLocked);
 
 
@@ -353,11 +353,11 @@ public class UIManager : MonoBehaviour
     {
         int index = getUnlockedCLevel();
         print("unloacked Level C " + index);
-        for (int j = 20; j < 30; j++)
+        for (int j = maxLevelsB; j < maxLevelsC; j++)
         {
 
             bool isLocked = j >= index;
-            var marker = j - 20;
+            var marker = j - maxLevelsB;
             LevelC.transform.GetChild(marker).gameObject.GetComponent<UICoreButton>().ToggleLock(isLocked);
 
 
@@ -510,15 +510,15 @@ public class UIManager : MonoBehaviour
          
           print("current level in complete level " + currLvlNo);
           // Levels 10, 20 and 30 end a group, so there is no next level to offer.
-          if (currLvlNo== 10)
+          if (currLvlNo== maxLevelsA)
           {
               nextButton.SetActive(false);
           }
-          else if (currLvlNo == 20)
+          else if (currLvlNo == maxLevelsB)
           {
               nextButton.SetActive(false);
           }
-          else if (currLvlNo == 30)
+          else if (currLvlNo == maxLevelsC)
           {
               nextButton.SetActive(false);
           }
@@ -528,7 +528,7 @@ public class UIManager : MonoBehaviour
           }
         // A level only raises the unlock counter when it is the newest unlocked one; replaying
         // older levels changes nothing.
-        if (currLvlNo < 10 )
+        if (currLvlNo < maxLevelsA )
         {
             if (currLvlNo == getUnlockedALevel())
             {
@@ -536,7 +536,7 @@ public class UIManager : MonoBehaviour
                 currLvlNo++;
             }
         }
-        else if (currLvlNo > 10 && currLvlNo < 20)
+        else if (currLvlNo > maxLevelsA && currLvlNo < maxLevelsB)
         {
             print("Level is > 10 or < 20");
             if (currLvlNo == getUnlockedBLevel())
@@ -545,7 +545,7 @@ public class UIManager : MonoBehaviour
                 currLvlNo++;
             }
         }
-           else if(currLvlNo > 20 && currLvlNo < 30)
+           else if(currLvlNo > maxLevelsB && currLvlNo < maxLevelsC)
         {
             print("Level is > 20 or < 30");
                 if (currLvlNo == getUnlockedCLevel())
