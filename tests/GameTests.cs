@@ -441,7 +441,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void SmallerJobs() {
+	public void SubLevelRateUsAdNoticeUIEventsStarRecordAndQuit() {
 		Send("UIManager", "showLevelSelctionPanel");
 		Send("LevelSelection", "HideHomeA");
 		Assert.False(Shown("HomeA"));
